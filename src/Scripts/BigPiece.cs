@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BigPiece : MonoBehaviour
+{
+    public float pieceScore;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Hook : MonoBehaviour
+{
+    public Vector2 hookSize;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Piece : MonoBehaviour
+{
+    public bool fromExplosion;
+}
