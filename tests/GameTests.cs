@@ -114,4 +114,28 @@ public class GameTests
         Assert.Equal("Ann", PlayerPrefs.GetString("Player Name"));
         Assert.All(gm.pudges, p => Assert.True(Vector2.Distance(p.transform.position, gm.player.transform.position) >= 15));
     }
+
+    [Fact]
+    public void ALongRoundOfTheThirdSessionOpensTheRatePanelAndAnInterstitial()
+    {
+        PlayerPrefs.SetInt("Session Number", 2);
+        Play();
+        Die(200, 25);
+
+        Assert.True(gm.ratePanel.activeSelf);
+        Assert.False(gm.deadScreen.activeSelf || gm.screenShotScreen.activeSelf);
+        Assert.Contains("[ads] interstitial", printed.ToString());
+    }
+
+    [Fact]
+    public void AShortRoundOpensNoRatePanelNorInterstitial()
+    {
+        PlayerPrefs.SetInt("Session Number", 2);
+        Play();
+        Die(200, 5);
+
+        Assert.False(gm.ratePanel.activeSelf);
+        Assert.True(gm.screenShotScreen.activeSelf);
+        Assert.DoesNotContain("[ads] interstitial", printed.ToString());
+    }
 }

@@ -453,6 +453,7 @@ public class GameManager : MonoBehaviour
             deadSceneFlag = false;
             scoreBoard.SetActive(true);
             killCount = 0;
+            dieTime = 0;
             gameScreen.SetActive(true);
             entryScreen.SetActive(false);
 
@@ -646,6 +647,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
+            dieTime += Time.deltaTime;
             Cameraobject.GetComponent<UnityStandardAssets._2D.Follow2DCamera>().target = player.gameObject.transform;
             Cameraobject.GetComponent<UnityStandardAssets._2D.Follow2DCamera>().lookAheadFactor = 0;
         }
