@@ -840,6 +840,7 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt("FiftyKillAchievement", 1);
             skinImage.texture = fiftyKillSkin.transform.GetChild(1).GetComponent<Image>().sprite.texture;
             fiftyKillSkin.GetComponent<SkinController>().isLocked = false;
+            StartCoroutine(waitForopen(fiftyKillSkin));
         }
     }
 
