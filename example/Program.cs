@@ -23,7 +23,7 @@ for (string line; (line = Console.ReadLine()) != null;)
             if (button == null) Console.WriteLine("no button " + argument + " on the open screens");
             else button.onClick.Invoke();
             break;
-        case "type": Find<InputField>(null).text = argument; break;
+        case "type": Find<InputField>(null)?.text = argument; break;
         case "wait": Engine.Wait(float.Parse(argument, CultureInfo.InvariantCulture)); break;
         case "score": manager.player.GetComponent<Pudge>().score = int.Parse(argument); break;
         case "kills": manager.killCount = int.Parse(argument); break;
