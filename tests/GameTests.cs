@@ -301,6 +301,7 @@ public class GameTests
     public void AIPudgesGetARewardSkinWithItsColourOrAColourOfTheList()
     {
         Launch();
+        Assert.Equal(12, gm.noOfPudgesWithSkin); // 30 in a hundred of the 40 AI pudges
         Pudge pudge = gm.pudges[0].GetComponent<Pudge>();
         gm.getRandomSkin(pudge);
 

@@ -133,7 +133,7 @@ public class GameManager : MonoBehaviour
 
     void Awake()
     {
-        noOfPudgesWithSkin = (INITIAL_PUDGE_COUNT / 100) * 30;
+        noOfPudgesWithSkin = INITIAL_PUDGE_COUNT * 30 / 100;
         if (PlayerPrefs.GetInt("StartBiggerReady") == 0)
             startBiggerReady = false;
         else
