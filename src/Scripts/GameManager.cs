@@ -313,30 +313,30 @@ public class GameManager : MonoBehaviour
     {
         int randomSkinNumber = UnityEngine.Random.Range(1, 4);
 
-        pudge.GetComponent<Pudge>().isSkinEquipped = true;
+        pudge.isSkinEquipped = true;
 
         if (randomSkinNumber == 1)
         {
-            pudge.GetComponent<Pudge>().teamColor = Instance.skinColors[randomSkinNumber - 1];
+            pudge.teamColor = Instance.skinColors[randomSkinNumber - 1];
 
-            pudge.GetComponent<Pudge>().pudgeSkin.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite;
-            pudge.GetComponent<Pudge>().hookSkin.GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSpriteHook;
+            pudge.pudgeSkin.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite;
+            pudge.hookSkin.GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSpriteHook;
         }
         else if (randomSkinNumber == 2)
         {
-            pudge.GetComponent<Pudge>().teamColor = Instance.skinColors[randomSkinNumber - 1];
+            pudge.teamColor = Instance.skinColors[randomSkinNumber - 1];
 
-            pudge.GetComponent<Pudge>().pudgeSkin.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite;
-            pudge.GetComponent<Pudge>().pudgeSkin.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite1;
-            pudge.GetComponent<Pudge>().hookSkin.GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSpriteHook;
+            pudge.pudgeSkin.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite;
+            pudge.pudgeSkin.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite1;
+            pudge.hookSkin.GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSpriteHook;
         }
         else if (randomSkinNumber == 3)
         {
-            pudge.GetComponent<Pudge>().teamColor = Instance.skinColors[randomSkinNumber - 1];
+            pudge.teamColor = Instance.skinColors[randomSkinNumber - 1];
 
-            pudge.GetComponent<Pudge>().pudgeSkin.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite;
-            pudge.GetComponent<Pudge>().pudgeSkin.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite1;
-            pudge.GetComponent<Pudge>().hookSkin.GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSpriteHook;
+            pudge.pudgeSkin.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite;
+            pudge.pudgeSkin.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSprite1;
+            pudge.hookSkin.GetComponent<SpriteRenderer>().sprite = skinsHead.transform.GetChild(randomSkinNumber).GetComponent<SkinController>().skinSpriteHook;
         }
     }
 
