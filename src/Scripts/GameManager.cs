@@ -559,7 +559,7 @@ public class GameManager : MonoBehaviour
             scores[i] = scores[index];
             scores[index] = tempScore;
 
-            string tempName = names[i].ToString();
+            string tempName = names[i];
             names[i] = names[index];
             names[index] = tempName;
 
