@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The jobs, run through the scene as the start loads it: taps on its buttons, frames, and the play's own stand-ins.
+// What the game does, run through the scene as the start loads it: taps on its buttons, frames, and the play's own stand-ins.
 public class GameTests
 {
     readonly StringWriter printed = new StringWriter();
